@@ -1,0 +1,67 @@
+using System;
+using SoundBox.NET;
+using BluetoothDevice;
+
+
+namespace SoundBox.NET.Plugins.BluetoothPlugin
+{
+    /// <summary>
+    /// The cases are the numeric values of PlaybackControls and match the ids given in the root
+    /// menu.
+    /// </summary>
+    class PlaybackControlHandler : IDeviceMenuHandler
+    {
+
+		#region IDeviceMenuHandler Members
+
+		
+
+		public void OnMenuItemSelected(BluetoothDeviceBase device, DeviceMenuItem item)
+		{
+			switch(item.Id)
+			{
+				case 0:
+				{
+					DirectXMediaPlayer player = DirectXMediaPlayer.GetInstance();
+
+					// The message reads as the song text followed by "(position/length)". It
+					// assumes a current song is set.
+					string nowPlaying = player.CurrentSong.DisplayText + " (";
+
+					nowPlaying += DirectXMediaPlayer.SecondsToMinsSecs(player.CurrentTrackPosition) + "/";
+					nowPlaying += DirectXMediaPlayer.SecondsToMinsSecs(player.CurrentSong.Length) + ")";
+
+					device.DisplayMessageBox(nowPlaying);
+
+					break;
+				}
+				case 1:
+					DirectXMediaPlayer.GetInstance().PlayNextSong();
+					device.DisplayCurrentMenu();
+					break;
+
+				case 2:
+					DirectXMediaPlayer.GetInstance().PlayPreviousSong();
+					device.DisplayCurrentMenu();
+					break;
+
+				case 3:
+					DirectXMediaPlayer.GetInstance().Pause();
+					device.DisplayCurrentMenu();
+					break;
+
+				case 4:
+					DirectXMediaPlayer.GetInstance().Resume();
+					device.DisplayCurrentMenu();
+					break;
+			}
+		}
+
+		public void OnBackButtonPress(BluetoothDeviceBase device)
+		{
+			throw new Exception("The method or operation is not implemented.");
+		}
+
+		#endregion
+	}
+}
