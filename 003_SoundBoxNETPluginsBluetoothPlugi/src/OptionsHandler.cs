@@ -90,7 +90,7 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
                     pmode.AddMenuItem(OptionsControls.PlayModeRandom, "Random", this);
                     pmode.AddMenuItem(OptionsControls.PlayModePlaylist, "Playlist", this);
 
-                    if (DirectXMediaPlayer.GetInstance().Mode == DirectXMediaPlayer.PlayMode.Playlist)
+                    if (DirectXMediaPlayer.GetInstance().Mode == DirectXMediaPlayer.PlayMode.Album)
                     {
                         // ActiveItem appears to be 1-based in menu order: 1 is Random and 2 is
                         // Playlist.
@@ -112,7 +112,7 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
                     break;
 
                 case OptionsControls.PlayModePlaylist:
-                    DirectXMediaPlayer.GetInstance().Mode = DirectXMediaPlayer.PlayMode.Playlist;
+                    DirectXMediaPlayer.GetInstance().Mode = DirectXMediaPlayer.PlayMode.Album;
                     device.DisplayPreviousMenu();
                     break;
 			}

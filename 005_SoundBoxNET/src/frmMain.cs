@@ -139,7 +139,7 @@ namespace SoundBox.NET
                     newMode = DirectXMediaPlayer.PlayMode.Album;
                     break;
                 case "Ordered":
-                    newMode = DirectXMediaPlayer.PlayMode.Ordered;
+                    newMode = DirectXMediaPlayer.PlayMode.Sequential;
                     break;
             }
 
@@ -432,7 +432,7 @@ namespace SoundBox.NET
             {
                 playModeRotator.SelectedChoice = "Album";
             }
-            else if (mode == DirectXMediaPlayer.PlayMode.Ordered)
+            else if (mode == DirectXMediaPlayer.PlayMode.Sequential)
             {
                 playModeRotator.SelectedChoice = "Ordered";
             }
@@ -612,7 +612,7 @@ namespace SoundBox.NET
         private void dateCreatedToolStripMenuItem_Click(object sender, EventArgs e)
         {
             titleToolStripMenuItem.Checked = false;
-            player.SortPlaylists(DirectXMediaPlayer.SortType.DateCreated);
+            player.SortPlaylists(DirectXMediaPlayer.SortType.Date);
             RefreshPlaylistsDisplay();
 
         }

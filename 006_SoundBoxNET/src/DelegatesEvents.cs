@@ -21,4 +21,6 @@ namespace SoundBox.NET
 
     public delegate void TrackPositionChangedHandler(int newPosition, string newText);
 
+    public delegate void ChoiceChangedHandler();
+
 }
