@@ -41,6 +41,7 @@ namespace BluetoothDevice
 	public abstract class BluetoothDeviceBase : CommLine
 	{
 		protected string _comPort;
+		protected override string PortName { get { return _comPort; } }
 		private int _transmitDelay;
 
 		

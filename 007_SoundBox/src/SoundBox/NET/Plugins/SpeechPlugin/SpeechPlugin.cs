@@ -208,7 +208,7 @@ namespace SoundBox.NET.Plugins.SpeechPlugin
             MessageBox.Show("Phrase recognized! " + phrase);
 
             // Command for pause/play.
-            if (phrase.ToLower() == "radio pause")
+            if (phrase.ToLower() == "pause")
             {
                 _player.Pause();
             }
