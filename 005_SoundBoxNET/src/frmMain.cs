@@ -379,6 +379,13 @@ namespace SoundBox.NET
         //Library refresh complete
         private void player_LibraryRefreshCompleted(string info)
         {
+            // The refresh thread has no message loop: the summary box is made and shown on the UI
+            // thread.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new LibraryRefreshCompletedHandler(player_LibraryRefreshCompleted), info);
+                return;
+            }
             this.Cursor = Cursors.Default;
             statusToolStripLabel.Text = player.GetStatusString();
 
@@ -393,6 +400,7 @@ namespace SoundBox.NET
             if (info != "")
             {
                 frmBigMessageBox mb = new frmBigMessageBox(info, "Library Refeshed");
+                mb.Show();
             }
 
 
@@ -509,7 +517,7 @@ namespace SoundBox.NET
                     try
                     {
                         //have to cache to local folder as cannot access image from network file
-                        Bitmap bmp = new System.Drawing.Bitmap(player.CacheNetworkFile(playlist.Directory + "\\cover.jpg"));
+                        Bitmap bmp = new System.Drawing.Bitmap(player.CacheNetworkFile(System.IO.Path.Combine(playlist.Directory, "cover.jpg")));
                         imgPlaylists.Images.Add(bmp);
                         item.ImageIndex = imgPlaylists.Images.Count - 1;
                     }
@@ -629,7 +637,9 @@ namespace SoundBox.NET
 
         private void propertiesToolStripMenuItem_Click(object sender, EventArgs e)
         {
-
+            Playlist p = player.Playlists[lvPlaylists.SelectedIndices[0]];
+            new frmBigMessageBox("Title: " + p.Title + "\r\nFolder: " + p.Directory + "\r\nSongs: " + p.Songs.Count +
+                "\r\nLast modified: " + p.LastModified, "Playlist Properties").Show();
         }
         
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)
@@ -957,6 +967,7 @@ namespace SoundBox.NET
             this.refreshToolStripMenuItem.Name = "refreshToolStripMenuItem";
             this.refreshToolStripMenuItem.Size = new Size(155, 22);
             this.refreshToolStripMenuItem.Text = "Refresh";
+            this.refreshToolStripMenuItem.Click += new EventHandler(this.updateRefreshToolStripMenuItem_Click);
             // 
             // downloadCoverArtToolStripMenuItem
             // 

@@ -181,8 +181,7 @@ namespace SoundBox.NET
 
        
         /// <summary>
-        /// Index into the current playlist list, not Playlist.Id. After removals or sorting the two
-        /// can differ.
+        /// Index into the current playlist list, which Playlist.Id follows.
         /// </summary>
         public Playlist GetPlaylist(int playlist)
         {
@@ -190,8 +189,7 @@ namespace SoundBox.NET
         }
         
         /// <summary>
-        /// Index into the current song list, not Song.Id, which is only the list count at the time
-        /// the song was added.
+        /// Index into the current song list, which Song.Id follows.
         /// </summary>
         public Song GetSong(int song)
         {
@@ -339,6 +337,9 @@ namespace SoundBox.NET
             catch (Exception)
             {
                 //Possibly the file is corrupt. It happens, so for now we just try the next track
+                // after this one, looked up anew.
+                _currentSong = song;
+                _nextSong = null;
                 this.PlayNextSong();
                 return false;
             }
@@ -574,8 +575,8 @@ namespace SoundBox.NET
                 }
                 else if (_playMode == PlayMode.Sequential)
                 {
-                    // The exception is thrown on the look-ahead thread, which nobody catches.
-                    throw new Exception("Sequential play mode not currently working...");
+                    // The song after the current one in library order, wrapping to the first.
+                    _nextSong = _songs[(_songs.IndexOf(_currentSong) + 1) % _songs.Count];
                 }
                 else
                 {
@@ -802,6 +803,7 @@ namespace SoundBox.NET
                 LibraryRefreshProgress(dir.Name);
             }
 
+            RenumberIds();
             LibraryRefreshCompleted(libraryInfo.ToString());
 
         }
@@ -852,8 +854,7 @@ namespace SoundBox.NET
         /// <param name="song">Song object to add</param>
         public void AddSongToLibrary(ref Song song)
         {
-            // Id is the list count at the moment of adding. After removals, Ids can repeat and no
-            // longer match list positions.
+            // Id is the list position; removals and sorting renumber the Ids (RenumberIds).
             song.Id = _songs.Count;
             _songs.Add(song);
         }
@@ -886,6 +887,7 @@ namespace SoundBox.NET
                 _songs.Remove(removeSong);
             }
             _playlists.Remove(playlist);
+            RenumberIds();
 
             PlaylistRemoved(playlist);
         }
@@ -1086,7 +1088,18 @@ namespace SoundBox.NET
                 _playlists.Sort(new SortByCreatedDate());
             else
                 _playlists.Sort(); //Use default Playlist IComparable interface
-    
+            RenumberIds();
+        }
+
+        /// <summary>
+        /// Song and playlist Ids are their list positions, which the views use as row indices.
+        /// </summary>
+        private void RenumberIds()
+        {
+            for (int i = 0; i < _songs.Count; i++)
+                _songs[i].Id = i;
+            for (int i = 0; i < _playlists.Count; i++)
+                _playlists[i].Id = i;
         }
 
         /// <summary>

@@ -15,11 +15,18 @@ char *getMP3Info(const char *filename, const char *key)
     char number[32] = "";
     char *text = NULL;
     char *result;
+    char *path = strdup(filename);
+    char *c;
     TagLib_File *file;
 
+    /* A Windows path's backslashes are this system's slashes. */
+    for (c = path; *c != '\0'; c++)
+        if (*c == '\\')
+            *c = '/';
     taglib_set_strings_unicode(1);
     taglib_set_string_management_enabled(0);
-    file = taglib_file_new(filename);
+    file = taglib_file_new(path);
+    free(path);
     if (file != NULL && taglib_file_is_valid(file))
     {
         TagLib_Tag *tag = taglib_file_tag(file);
