@@ -137,6 +137,8 @@ namespace SoundBox.NET.Tests
                 if (_plugins == null)
                 {
                     Player.ToString();
+                    Console.SetOut(Output);
+                    Console.SetIn(Microphone.Reader());
                     _phone = new Phone();
                     File.WriteAllText(SettingsFile, "<Plugins><BluetoothPlugin.dll>" +
                         "<Setting name=\"COM Port\" value=\"" + _phone.Port + "\" />" +
@@ -153,6 +155,16 @@ namespace SoundBox.NET.Tests
         {
             get { return Plugins == null ? null : _phone; }
         }
+
+        /// <summary>
+        /// The lines the program writes on standard output, such as the phrases it speaks.
+        /// </summary>
+        public static readonly Lines Output = new Lines();
+
+        /// <summary>
+        /// The program's standard input, where the speech stand-in's microphone listens.
+        /// </summary>
+        public static readonly Lines Microphone = new Lines();
 
         public static IPlugin Plugin(string name)
         {
@@ -189,6 +201,75 @@ namespace SoundBox.NET.Tests
     }
 
     /// <summary>
+    /// Lines written to it can be taken in turn, or read back as standard input.
+    /// </summary>
+    class Lines : TextWriter
+    {
+        private readonly BlockingCollection<string> _lines = new BlockingCollection<string>();
+        private readonly StringBuilder _line = new StringBuilder();
+
+        public override Encoding Encoding
+        {
+            get { return Encoding.UTF8; }
+        }
+
+        public override void Write(char value)
+        {
+            lock (_line)
+            {
+                if (value == '\n')
+                {
+                    _lines.Add(_line.ToString());
+                    _line.Length = 0;
+                }
+                else if (value != '\r')
+                {
+                    _line.Append(value);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Waits for the line, skipping the others; false when it doesn't come.
+        /// </summary>
+        public bool Expect(string line, int milliseconds = 10000)
+        {
+            string next;
+            while (_lines.TryTake(out next, milliseconds))
+            {
+                if (next == line)
+                    return true;
+            }
+            return false;
+        }
+
+        public void Clear()
+        {
+            while (_lines.TryTake(out _)) { }
+        }
+
+        public TextReader Reader()
+        {
+            return new LineReader(_lines);
+        }
+
+        private class LineReader : TextReader
+        {
+            private readonly BlockingCollection<string> _lines;
+
+            public LineReader(BlockingCollection<string> lines)
+            {
+                _lines = lines;
+            }
+
+            public override string ReadLine()
+            {
+                return _lines.Take();
+            }
+        }
+    }
+
+    /// <summary>
     /// The phone's end of a socat pseudo-terminal pair: it answers AT with OK and keeps the other
     /// lines the plug-in sends.
     /// </summary>
@@ -196,13 +277,15 @@ namespace SoundBox.NET.Tests
     {
         public readonly string Port = Path.Combine(Harness.Work, "radiobox");
         public readonly BlockingCollection<string> Received = new BlockingCollection<string>();
+        public readonly ConcurrentQueue<string> All = new ConcurrentQueue<string>();
         private readonly FileStream _output;
 
         public Phone()
         {
             Directory.CreateDirectory(Harness.Work);
             string phone = Path.Combine(Harness.Work, "phone");
-            Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + phone + " pty,raw,echo=0,link=" + Port) { UseShellExecute = false });
+            Process socat = Process.Start(new ProcessStartInfo("socat", "pty,raw,echo=0,link=" + phone + " pty,raw,echo=0,link=" + Port) { UseShellExecute = false });
+            AppDomain.CurrentDomain.ProcessExit += (sender, e) => socat.Kill();
             Harness.WaitFor(() => File.Exists(phone) && File.Exists(Port));
             FileStream input = new FileStream(phone, FileMode.Open, FileAccess.Read, FileShare.ReadWrite, 1);
             _output = new FileStream(phone, FileMode.Open, FileAccess.Write, FileShare.ReadWrite, 1);
@@ -234,6 +317,16 @@ namespace SoundBox.NET.Tests
             while (Received.TryTake(out _)) { }
         }
 
+        /// <summary>
+        /// Sends a line and returns the reply that starts with the prefix.
+        /// </summary>
+        public string Answer(string line, string prefix = "AT*EASM")
+        {
+            Clear();
+            Send(line);
+            return Next(prefix);
+        }
+
         private void Read(FileStream input)
         {
             StringBuilder line = new StringBuilder();
@@ -247,6 +340,7 @@ namespace SoundBox.NET.Tests
                 }
                 string text = line.ToString();
                 line.Length = 0;
+                All.Enqueue(text);
                 if (text == "AT")
                     Send("OK");
                 else

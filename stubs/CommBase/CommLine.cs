@@ -74,6 +74,7 @@ namespace JH.CommBase
             {
                 byte[] line = Encoding.UTF8.GetBytes(command + "\r");
                 output.Write(line, 0, line.Length);
+                output.Flush();
             }
             catch (Exception e)
             {

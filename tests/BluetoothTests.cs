@@ -1,0 +1,212 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using BluetoothDevice;
+using Xunit;
+
+namespace SoundBox.NET.Tests
+{
+    public class BluetoothTests
+    {
+        private readonly DirectXMediaPlayer player = Harness.Player;
+        private readonly Phone phone = Harness.Phone;
+
+        private const string RootMenu = "AT*EASM=\"RadioBox\",1,1,7,\"Now Playing\",\"Play Next\",\"Play Previous\",\"Pause\",\"Search\",\"Bookmarks\",\"Options\",1";
+
+        [Fact]
+        public void ThePluginGreetsThePhoneWhenItAnswers()
+        {
+            Assert.True(Harness.WaitFor(() => phone.All.Contains("AT*EAM=\"Radiobox\"")));
+            List<string> lines = phone.All.ToList();
+            Assert.True(lines.IndexOf("AT") < lines.IndexOf("ATE0"));
+            Assert.True(lines.IndexOf("ATE0") < lines.IndexOf("AT*EAM=\"Radiobox\""));
+        }
+
+        [Fact]
+        public void TheRootMenuAndItsChoicesReachThePlayer()
+        {
+            Harness.Refresh(Harness.MakeLibrary(), false);
+            int started = Harness.Started.Count;
+
+            Assert.Equal(RootMenu, phone.Answer("*EAAI"));
+            Assert.StartsWith("AT*EASM=\"RadioBox\",1,2,7,", phone.Answer("*EAMI: 2"));
+            Assert.Equal(started + 1, Harness.Started.Count);
+            Song song = player.CurrentSong;
+
+            string nowPlaying = phone.Answer("*EAMI: 1", "AT*EAID");
+            Assert.StartsWith("AT*EAID=1,2,\"" + song.DisplayText + " (00:0", nowPlaying);
+            Assert.EndsWith("/" + DirectXMediaPlayer.SecondsToMinsSecs(song.Length) + ")\",20", nowPlaying);
+
+            Assert.StartsWith("AT*EASM=\"RadioBox\",1,4,7,", phone.Answer("*EAMI: 4"));
+            Assert.Equal(DirectXMediaPlayer.PlayerState.Paused, player.GetCurrentState());
+            player.Stop();
+        }
+
+        [Fact]
+        public void ASearchListsPlaylistsThenTheirSongsAndPlaysThem()
+        {
+            Harness.Refresh(Harness.MakeLibrary(), false);
+            phone.Answer("*EAAI");
+
+            Assert.Equal("AT*EAID=11,2,\"Search\",\"\",50", phone.Answer("*EAMI: 5", "AT*EAID"));
+            Assert.Equal("AT*EASM=\"Results\",3,1,1,\"Blue\",1", phone.Answer("*EAII: 1,\"BLU\""));
+            Assert.Equal("AT*EASM=\"Results\",3,1,4,\"<Play All>\",\"Morning\",\"Noon\",\"Night\",1", phone.Answer("*EAMI: 1"));
+            phone.Answer("*EAMI: 3");
+            Assert.Equal("Noon", player.CurrentSong.Title);
+            phone.Answer("*EAMI: 1");
+            Assert.Equal("Blue", player.CurrentPlaylist.Title);
+            Assert.Equal("Morning", player.CurrentSong.Title);
+            player.Stop();
+        }
+
+        [Fact]
+        public void ABookmarkIsAddedAtTheSongsPositionThenPlayedAndDeleted()
+        {
+            Harness.Refresh(Harness.MakeLibrary(), false);
+            player.Bookmarks.Clear();
+            player.Play(player.Songs.Single(s => s.Title == "Night"));
+            phone.Answer("*EAAI");
+
+            Assert.Equal("AT*EASM=\"Bookmarks\",3,1,1,\"<Add>\",1", phone.Answer("*EAMI: 6"));
+            phone.Answer("*EAMI: 1");
+            Assert.Equal("Night", player.Bookmarks.Single().Title);
+            phone.Answer("*EAMI: 0");
+            Assert.Equal("AT*EASM=\"Bookmarks\",3,1,2,\"<Add>\",\"Night\",1", phone.Answer("*EAMI: 6"));
+            player.Play(player.Songs.Single(s => s.Title == "Noon"));
+            Assert.Equal("AT*EASM=\"Options\",3,1,2,\"Play\",\"Delete\",1", phone.Answer("*EAMI: 2"));
+
+            phone.Answer("*EAMI: 1");
+            Assert.Equal("Night", player.CurrentSong.Title);
+            phone.Answer("*EAMI: 2");
+            Assert.Empty(player.Bookmarks);
+            player.Stop();
+        }
+
+        [Fact]
+        public void VolumeStepsStopAtTheirEndsWithAMessage()
+        {
+            phone.Answer("*EAAI");
+            phone.Answer("*EAMI: 7");
+            string reply;
+            int steps = 0;
+            while ((reply = phone.Answer("*EAMI: 1", "AT*EA")).StartsWith("AT*EASM") && steps++ < 12) { }
+            Assert.Equal("AT*EAID=1,2,\"System is already at maximum volume\",20", reply);
+            steps = 0;
+            while ((reply = phone.Answer("*EAMI: 2", "AT*EA")).StartsWith("AT*EASM") && steps++ < 12) { }
+            Assert.Equal("AT*EAID=1,2,\"System is already at minimum volume\",20", reply);
+            Assert.Equal(10, steps);
+        }
+
+        [Fact]
+        public void PlayModeOptionsSetThePlayersMode()
+        {
+            player.Mode = DirectXMediaPlayer.PlayMode.Random;
+            phone.Answer("*EAAI");
+            phone.Answer("*EAMI: 7");
+            Assert.Equal("AT*EASM=\"Play Mode\",3,1,2,\"Random\",\"Playlist\",1", phone.Answer("*EAMI: 3"));
+            phone.Answer("*EAMI: 2");
+            Assert.Equal(DirectXMediaPlayer.PlayMode.Album, player.Mode);
+            Assert.Equal("AT*EASM=\"Play Mode\",3,2,2,\"Random\",\"Playlist\",1", phone.Answer("*EAMI: 3"));
+            phone.Answer("*EAMI: 1");
+            Assert.Equal(DirectXMediaPlayer.PlayMode.Random, player.Mode);
+        }
+
+        [Fact]
+        public void AStartingSongIsShownOnThePhone()
+        {
+            Harness.Refresh(Harness.MakeLibrary(), false);
+            phone.Clear();
+            player.Play(player.Songs.Single(s => s.Title == "Leaf"));
+            Assert.Equal("AT*EAID=1,2,\"Leaf\",20", phone.Next("AT*EAID"));
+            player.Stop();
+        }
+
+        /// <summary>
+        /// A device on no port: what it would send is read back from the commands it builds.
+        /// </summary>
+        private class Device : SonyEricssonDevice
+        {
+            public readonly List<string> Chosen = new List<string>();
+
+            public Device() : base("/nonexistent", "Radiobox")
+            {
+            }
+
+            public List<string> Commands(DeviceMenu menu)
+            {
+                return CreateDeviceMenuCommand(menu);
+            }
+
+            public void Receive(string line)
+            {
+                OnRxLine(line);
+            }
+
+            public DeviceMenu Current
+            {
+                get { return _currentMenu; }
+            }
+        }
+
+        private class Handler : IDeviceMenuHandler
+        {
+            public readonly List<string> Chosen = new List<string>();
+
+            public void OnMenuItemSelected(BluetoothDeviceBase device, DeviceMenuItem item)
+            {
+                lock (Chosen) Chosen.Add(item.Title);
+            }
+
+            public void OnBackButtonPress(BluetoothDeviceBase device)
+            {
+            }
+        }
+
+        [Fact]
+        public void ALongMenuIsSplitIntoSeveralCommandsInItsOrder()
+        {
+            Device device = new Device();
+            DeviceMenu menu = new DeviceMenu("Results");
+            for (int i = 1; i <= 15; i++)
+                menu.AddMenuItem(i, "Song number " + i.ToString("00") + " long title", null);
+
+            List<string> commands = device.Commands(menu);
+
+            Assert.True(commands.Count > 1);
+            Assert.All(commands.Take(commands.Count - 1), c => Assert.StartsWith("AT*EASM=\"bb\",3,1,", c));
+            Assert.StartsWith("AT*EASM=\"Results\",3,1,", commands.Last());
+            string items = string.Join("", commands);
+            for (int i = 1; i < 15; i++)
+                Assert.True(items.IndexOf("Song number " + i.ToString("00")) < items.IndexOf("Song number " + (i + 1).ToString("00")));
+            Assert.Contains("\"Song number 01 long \"", items);
+            Assert.Single(device.Commands(new DeviceMenu("Short") { Items = { new DeviceMenuItem("One", 1, null) } }));
+        }
+
+        [Fact]
+        public void ThePhonesLinesChooseGoBackAndGiveInput()
+        {
+            Device device = new Device();
+            Handler handler = new Handler();
+            DeviceMenu first = new DeviceMenu("First");
+            DeviceMenu second = new DeviceMenu("Second");
+            second.AddMenuItem(1, "One", handler);
+            second.AddMenuItem(2, "Two", handler);
+            device.DisplayMenu(first);
+            device.DisplayMenu(second);
+
+            device.Receive("*EAMI: 2");
+            Assert.True(Harness.WaitFor(() => handler.Chosen.Contains("Two")));
+            device.Receive("*EAMI: 0");
+            Assert.Same(first, device.Current);
+
+            string input = null;
+            Thread waiting = new Thread(() => input = device.WaitForInput());
+            waiting.Start();
+            Thread.Sleep(100);
+            device.Receive("*EAII: 1,\"blue moon\"");
+            Assert.True(waiting.Join(5000));
+            Assert.Equal("blue moon", input);
+        }
+    }
+}
