@@ -142,7 +142,7 @@ namespace SoundBox.NET.Tests
                     _phone = new Phone();
                     File.WriteAllText(SettingsFile, "<Plugins><BluetoothPlugin.dll>" +
                         "<Setting name=\"COM Port\" value=\"" + _phone.Port + "\" />" +
-                        "<Setting name=\"Reconnect Interval\" value=\"1.0\" /></BluetoothPlugin.dll>" +
+                        "<Setting name=\"Reconnect Interval\" value=\"10\" /></BluetoothPlugin.dll>" +
                         "<SpeechPlugin.dll><Setting name=\"On Song Start\" value=\"True\" /></SpeechPlugin.dll></Plugins>");
                     _plugins = new PluginManager();
                     _plugins.LoadPlugins(Path.Combine(RepoRoot, "bin", "Plugins"));
@@ -191,8 +191,7 @@ namespace SoundBox.NET.Tests
                 {
                     if (form.GetType().Name.Contains("MessageBox") && form.Visible)
                     {
-                        string text = string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text));
-                        MessageBoxes.Enqueue(text);
+                        MessageBoxes.Enqueue((string)Field(form, "msgbox_text"));
                         form.BeginInvoke(new MethodInvoker(form.Close));
                     }
                 }

@@ -95,11 +95,14 @@ namespace SoundBox.NET.Plugins.SpeechPlugin
         }
 
         /// <summary>
-        /// Each successful call creates a new engine and subscribes to the player events again, so
-        /// after the settings dialog calls it, every announcement is subscribed once more per call.
+        /// Each successful call creates a new engine, which replaces the one an earlier call made;
+        /// the player events stay subscribed once.
         /// </summary>
         public bool Initialize()
         {
+            if (_speechEngine != null)
+                _speechEngine.EnableRecognition(false);
+
             // Try to create the speech engine. This will fail if the
             // Microsoft Speech SDK is not installed.
             try
@@ -128,6 +131,12 @@ namespace SoundBox.NET.Plugins.SpeechPlugin
             _speechEngine.SpeechPhraseRecognized += _speechEngine_SpeechPhraseRecognized;
 
 
+            _player.PlaylistStarted -= _player_AlbumPlaybackStarted;
+            _player.LibraryRefreshCompleted -= _player_LibraryRefreshCompleted;
+            _player.LibraryRefreshBegin -= _player_LibraryRefreshBegin;
+            _player.SongStarted -= _player_SongPlaybackStarted;
+            _player.PlaylistAdded -= _player_PlaylistAdded;
+            _player.PlaylistRemoved -= _player_PlaylistRemoved;
             _player.PlaylistStarted += _player_AlbumPlaybackStarted;
             _player.LibraryRefreshCompleted += _player_LibraryRefreshCompleted;
             _player.LibraryRefreshBegin += _player_LibraryRefreshBegin;
