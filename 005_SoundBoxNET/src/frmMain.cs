@@ -148,15 +148,17 @@ namespace SoundBox.NET
 
         private void showPlaylistsRotator_ChoiceChanged()
         {
+            // The widths are for the designer's font (6x13); the form is scaled to the one in use.
+            float scale = CurrentAutoScaleDimensions.Width / 6F;
             if (showPlaylistsRotator.SelectedChoice == "Hide")
             {
                 // Hiding the playlists only narrows the window to 370 px so the playlist pane (at
                 // x=361) falls outside it. 840 px brings it back.
-                Width = 370;
+                Width = (int)(370 * scale);
             }
             else
             {
-                Width = 840;
+                Width = (int)(840 * scale);
             }
         }
 
@@ -416,8 +418,9 @@ namespace SoundBox.NET
             sliderPos.Maximum = song.Length + 1;
             lblPosition.Text = "00:00";
 
-            //wire in the selection the currently playing song
-            if (lvMusic.Items.Count > 0)
+            //wire in the selection the currently playing song (a song started during a refresh
+            // may have no row yet)
+            if (song.Id < lvMusic.Items.Count)
             {
                 lvMusic.Items[song.Id].Selected = true;
                 lvMusic.EnsureVisible(song.Id);
@@ -446,7 +449,7 @@ namespace SoundBox.NET
             }
 
             Playlist p = player.GetPlaylistContainingSong(song);
-            if (p != null)
+            if (p != null && p.Id < lvPlaylists.Items.Count)
             {
                 // The cover shown is taken from the playlist row's ImageIndex, so this depends on
                 // RefreshPlaylistsDisplay having already run.
