@@ -83,7 +83,8 @@ namespace SoundBox.NET
 
             //Load in plugins
             _plugins = new PluginManager();
-            _plugins.LoadPlugins(Application.StartupPath + "\\Plugins\\");
+            // Native libraries beside a plug-in are found only through a path in this system's form.
+            _plugins.LoadPlugins(System.IO.Path.Combine(Application.StartupPath, "Plugins"));
 
             //Setup configuration settings
             player.LibraryRootFolder = SoundBox.NET.SoundsNET.Default.LibraryRootFolder;
