@@ -37,10 +37,11 @@ namespace SoundBox.NET.Tests
             if (DateTime.Now.Second > 55)
                 Thread.Sleep(5000);
 
+            lock (Harness.Started) Harness.Started.Clear();
             SetAlarm(DateTime.Now, "True");
 
-            Assert.True(Harness.WaitFor(() => player.CurrentPlaylist != null && player.CurrentPlaylist.Title == "Red"));
-            Assert.Equal("Fire", player.CurrentSong.Title);
+            Assert.True(Harness.WaitFor(() => Harness.LastStarted() != null && Harness.LastStarted().Title == "Fire"));
+            Assert.Equal("Red", player.CurrentPlaylist.Title);
             SetAlarm(DateTime.Now, "False");
             player.Stop();
         }

@@ -12,12 +12,17 @@ namespace SoundBox.NET.Tests
         private readonly DirectXMediaPlayer player = Harness.Player;
         private readonly Phone phone = Harness.Phone;
 
+        public BluetoothTests()
+        {
+            // A phone missed at the start is found again at the reconnect interval (a minute).
+            Assert.True(Harness.WaitFor(() => phone.All.Contains("AT*EAM=\"Radiobox\""), 70000), string.Join("|", phone.All));
+        }
+
         private const string RootMenu = "AT*EASM=\"RadioBox\",1,1,7,\"Now Playing\",\"Play Next\",\"Play Previous\",\"Pause\",\"Search\",\"Bookmarks\",\"Options\",1";
 
         [Fact]
         public void ThePluginGreetsThePhoneWhenItAnswers()
         {
-            Assert.True(Harness.WaitFor(() => phone.All.Contains("AT*EAM=\"Radiobox\"")));
             List<string> lines = phone.All.ToList();
             Assert.True(lines.IndexOf("AT") < lines.IndexOf("ATE0"));
             Assert.True(lines.IndexOf("ATE0") < lines.IndexOf("AT*EAM=\"Radiobox\""));
@@ -50,6 +55,7 @@ namespace SoundBox.NET.Tests
             phone.Answer("*EAAI");
 
             Assert.Equal("AT*EAID=11,2,\"Search\",\"\",50", phone.Answer("*EAMI: 5", "AT*EAID"));
+            Thread.Sleep(500); // a person types after the input box shows
             Assert.Equal("AT*EASM=\"Results\",3,1,1,\"Blue\",1", phone.Answer("*EAII: 1,\"BLU\""));
             Assert.Equal("AT*EASM=\"Results\",3,1,4,\"<Play All>\",\"Morning\",\"Noon\",\"Night\",1", phone.Answer("*EAMI: 1"));
             phone.Answer("*EAMI: 3");

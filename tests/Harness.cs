@@ -142,7 +142,7 @@ namespace SoundBox.NET.Tests
                     _phone = new Phone();
                     File.WriteAllText(SettingsFile, "<Plugins><BluetoothPlugin.dll>" +
                         "<Setting name=\"COM Port\" value=\"" + _phone.Port + "\" />" +
-                        "<Setting name=\"Reconnect Interval\" value=\"10\" /></BluetoothPlugin.dll>" +
+                        "<Setting name=\"Reconnect Interval\" value=\"1.0\" /></BluetoothPlugin.dll>" +
                         "<SpeechPlugin.dll><Setting name=\"On Song Start\" value=\"True\" /></SpeechPlugin.dll></Plugins>");
                     _plugins = new PluginManager();
                     _plugins.LoadPlugins(Path.Combine(RepoRoot, "bin", "Plugins"));
@@ -295,6 +295,7 @@ namespace SoundBox.NET.Tests
         {
             byte[] bytes = Encoding.UTF8.GetBytes("\r\n" + line + "\r\n");
             _output.Write(bytes, 0, bytes.Length);
+            _output.Flush();
         }
 
         /// <summary>

@@ -101,23 +101,32 @@ namespace SoundBox.NET.Tests
         }
 
         [Fact]
-        public void ANetworkSongIsCopiedIntoTheCacheBeforeItPlays()
+        public void ANetworkSongIsCopiedIntoTheCacheBeforeItPlaysAndTheNextOneInTheBackground()
         {
             // Under MONO_IOMAP a \\server\share path is the folder /server/share.
+            Harness.Refresh(Harness.MakeLibrary(), false);
             string name = Path.GetFileName(Harness.Work);
             Harness.Mp3(Path.Combine(Harness.Work, "share", "a.mp3"), "Far", "Away", 1);
+            Harness.Mp3(Path.Combine(Harness.Work, "share", "b.mp3"), "Further", "Away", 2);
             player.CacheFolder = Path.Combine(Harness.Work, "cache");
-            string network = @"\\tmp\" + name + @"\share\a.mp3";
+            Song far = new Song { Filename = @"\\tmp\" + name + @"\share\a.mp3", Title = "Far" };
+            Song further = new Song { Filename = @"\\tmp\" + name + @"\share\b.mp3", Title = "Further" };
+            player.AddSongToLibrary(ref far);
+            player.AddSongToLibrary(ref further);
+            player.Mode = DirectXMediaPlayer.PlayMode.Sequential;
 
-            player.Play(new Song { Filename = network, Title = "Far" });
+            player.Play(far);
+            LookAhead();
 
-            string cached = player.CacheFolder + @"\" + name + @"\share\a.mp3";
-            Assert.Equal(cached, Harness.LastStarted().Filename);
-            Assert.True(File.Exists(cached));
+            string cache = player.CacheFolder + @"\" + name + @"\share\";
+            Assert.Equal(cache + "a.mp3", Harness.LastStarted().Filename);
+            Assert.True(File.Exists(cache + "a.mp3"));
+            Assert.True(File.Exists(cache + "b.mp3"));
             Assert.Equal("plain.mp3", player.CacheNetworkFile("plain.mp3"));
-            File.Delete(cached);
+            File.Delete(cache + "a.mp3");
             Directory.Delete(Path.Combine(Harness.Work, "share"), true);
-            Assert.Equal("", player.CacheNetworkFile(network));
+            Assert.Equal("", player.CacheNetworkFile(far.Filename));
+            player.Mode = DirectXMediaPlayer.PlayMode.Random;
             player.Stop();
         }
 

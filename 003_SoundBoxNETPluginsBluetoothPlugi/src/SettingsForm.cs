@@ -65,7 +65,7 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
             this.label1.AutoSize = true;
             this.label1.Location = new Point(12, 15);
             this.label1.Text = "COM Port";
-            this.txtComPort.Location = new Point(150, 12);
+            this.txtComPort.Location = new Point(160, 12);
             this.txtComPort.Name = "txtComPort";
             this.txtComPort.Size = new Size(180, 20);
             // 
@@ -74,7 +74,7 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
             this.label2.AutoSize = true;
             this.label2.Location = new Point(12, 41);
             this.label2.Text = "Service Name";
-            this.txtServiceName.Location = new Point(150, 38);
+            this.txtServiceName.Location = new Point(160, 38);
             this.txtServiceName.Name = "txtServiceName";
             this.txtServiceName.Size = new Size(180, 20);
             // 
@@ -92,19 +92,19 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
             this.label3.Text = "Reconnect interval (min)";
             this.nbrReconnectInterval.DecimalPlaces = 1;
             this.nbrReconnectInterval.Increment = 0.5M;
-            this.nbrReconnectInterval.Location = new Point(150, 92);
+            this.nbrReconnectInterval.Location = new Point(160, 92);
             this.nbrReconnectInterval.Maximum = 60;
             this.nbrReconnectInterval.Name = "nbrReconnectInterval";
             this.nbrReconnectInterval.Size = new Size(60, 20);
             // 
             // cmdOK, cmdCancel
             // 
-            this.cmdOK.Location = new Point(174, 126);
+            this.cmdOK.Location = new Point(184, 126);
             this.cmdOK.Name = "cmdOK";
             this.cmdOK.Size = new Size(75, 23);
             this.cmdOK.Text = "OK";
             this.cmdOK.Click += new EventHandler(this.cmdOK_Click);
-            this.cmdCancel.Location = new Point(255, 126);
+            this.cmdCancel.Location = new Point(265, 126);
             this.cmdCancel.Name = "cmdCancel";
             this.cmdCancel.Size = new Size(75, 23);
             this.cmdCancel.Text = "Cancel";
@@ -114,7 +114,7 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
             // 
             this.AcceptButton = this.cmdOK;
             this.CancelButton = this.cmdCancel;
-            this.ClientSize = new Size(342, 161);
+            this.ClientSize = new Size(352, 161);
             this.Controls.AddRange(new Control[] { this.label1, this.txtComPort, this.label2, this.txtServiceName,
                 this.chkNotifyOnSongChange, this.label3, this.nbrReconnectInterval, this.cmdOK, this.cmdCancel });
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
