@@ -345,8 +345,8 @@ namespace SoundBox.NET
             }
 
 
-            // Only tracks that opened get here, so PlayPreviousSong never goes back to a track
-            // that failed to open.
+            // Only tracks that opened get here; after a skip, the previous song is the track that
+            // failed to open.
             _previousSong = _currentSong;
 
             _currentSong = song;

@@ -50,7 +50,8 @@ char *getMP3Info(const char *filename, const char *key)
             sprintf(number, "%d", taglib_audioproperties_bitrate(props));
     }
     result = strdup(text != NULL ? text : number);
-    free(text);
+    if (text != NULL)
+        taglib_free(text);
     if (file != NULL)
         taglib_file_free(file);
     return result;
