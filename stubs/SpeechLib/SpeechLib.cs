@@ -14,10 +14,10 @@ using System.Threading.Tasks;
 namespace SpeechLib
 {
     public enum SpeechVoiceSpeakFlags { SVSFDefault = 0, SVSFlagsAsync = 1 }
-    public enum SpeechAudioFormatType { SAFTDefault = -1, SAFT22kHz16BitMono = 22 }
-    public enum SpeechGrammarWordType { SGDisplay = 0, SGLexical = 1, SGPronounciation = 2 }
+    public enum SpeechAudioFormatType { SAFT22kHz16BitMono = 22 }
+    public enum SpeechGrammarWordType { SGLexical = 1 }
     public enum SpeechRuleState { SGDSInactive = 0, SGDSActive = 1 }
-    public enum SpeechRuleAttributes { SRATopLevel = 1, SRADefaultToActive = 2, SRADynamic = 32 }
+    public enum SpeechRuleAttributes { SRATopLevel = 1, SRADynamic = 32 }
     public enum SpeechRecognitionType { SRTStandard = 0 }
 
     public delegate void RecognitionEventHandler(int streamNumber, object streamPosition,
