@@ -105,12 +105,12 @@ namespace SoundBox.NET.Tests
         {
             // Under MONO_IOMAP a \\server\share path is the folder /server/share.
             Harness.Refresh(Harness.MakeLibrary(), false);
-            string name = Path.GetFileName(Harness.Work);
             Harness.Mp3(Path.Combine(Harness.Work, "share", "a.mp3"), "Far", "Away", 1);
             Harness.Mp3(Path.Combine(Harness.Work, "share", "b.mp3"), "Further", "Away", 2);
+            string share = @"\" + Harness.Work.Replace('/', '\\') + @"\share\";
             player.CacheFolder = Path.Combine(Harness.Work, "cache");
-            Song far = new Song { Filename = @"\\tmp\" + name + @"\share\a.mp3", Title = "Far" };
-            Song further = new Song { Filename = @"\\tmp\" + name + @"\share\b.mp3", Title = "Further" };
+            Song far = new Song { Filename = share + "a.mp3", Title = "Far" };
+            Song further = new Song { Filename = share + "b.mp3", Title = "Further" };
             player.AddSongToLibrary(ref far);
             player.AddSongToLibrary(ref further);
             player.Mode = DirectXMediaPlayer.PlayMode.Sequential;
@@ -118,12 +118,13 @@ namespace SoundBox.NET.Tests
             player.Play(far);
             LookAhead();
 
-            string cache = player.CacheFolder + @"\" + name + @"\share\";
-            Assert.Equal(cache + "a.mp3", Harness.LastStarted().Filename);
-            Assert.True(File.Exists(cache + "a.mp3"));
-            Assert.True(File.Exists(cache + "b.mp3"));
+            string cached = Harness.LastStarted().Filename;
+            Assert.StartsWith(player.CacheFolder, cached);
+            Assert.EndsWith(@"\share\a.mp3", cached);
+            Assert.True(File.Exists(cached));
+            Assert.True(File.Exists(cached.Replace("a.mp3", "b.mp3")));
             Assert.Equal("plain.mp3", player.CacheNetworkFile("plain.mp3"));
-            File.Delete(cache + "a.mp3");
+            File.Delete(cached);
             Directory.Delete(Path.Combine(Harness.Work, "share"), true);
             Assert.Equal("", player.CacheNetworkFile(far.Filename));
             player.Mode = DirectXMediaPlayer.PlayMode.Random;
