@@ -133,8 +133,6 @@ namespace SoundBox.NET.Tests
         /// </summary>
         private class Device : SonyEricssonDevice
         {
-            public readonly List<string> Chosen = new List<string>();
-
             public Device() : base("/nonexistent", "Radiobox")
             {
             }
