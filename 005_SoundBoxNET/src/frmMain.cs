@@ -412,6 +412,13 @@ namespace SoundBox.NET
         //A new Song is now playing.
         private void player_SongPlaybackStarted(Song song)
         {
+            // Songs start from the plug-ins' threads and at a track's end too; Mono's controls are
+            // only set on the UI thread.
+            if (this.InvokeRequired)
+            {
+                this.Invoke(new SongStartedHandler(player_SongPlaybackStarted), song);
+                return;
+            }
             // adjust song position slider
             sliderPos.Value = 0;
             // The slider maximum is one more than the song length, so a position equal to the full
@@ -452,8 +459,8 @@ namespace SoundBox.NET
             Playlist p = player.GetPlaylistContainingSong(song);
             if (p != null && p.Id < lvPlaylists.Items.Count)
             {
-                // The cover shown is taken from the playlist row's ImageIndex, so this depends on
-                // RefreshPlaylistsDisplay having already run.
+                // The cover shown is taken from the playlist row's ImageIndex; the guard skips it
+                // while RefreshPlaylistsDisplay has not yet made the row.
                 imgCurrentPlaylist.Image = imgPlaylists.Images[lvPlaylists.Items[p.Id].ImageIndex];
             }
         }
