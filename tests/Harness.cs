@@ -15,9 +15,8 @@ using Xunit;
 namespace SoundBox.NET.Tests
 {
     /// <summary>
-    /// What the tests share: the player singleton with every event subscribed as frmMain does, a
-    /// library of generated MP3s, the plug-ins loaded once from bin/Plugins, and a message box
-    /// closer.
+    /// What the tests share: the player singleton with every event subscribed, a library of
+    /// generated MP3s, the plug-ins loaded once from bin/Plugins, and a message box closer.
     /// </summary>
     static class Harness
     {
@@ -191,7 +190,7 @@ namespace SoundBox.NET.Tests
                 {
                     if (form.GetType().Name.Contains("MessageBox") && form.Visible)
                     {
-                        MessageBoxes.Enqueue((string)Field(form, "msgbox_text"));
+                        MessageBoxes.Enqueue(form is frmBigMessageBox ? ((TextBox)Field(form, "txtMessage")).Text : (string)Field(form, "msgbox_text"));
                         form.BeginInvoke(new MethodInvoker(form.Close));
                     }
                 }

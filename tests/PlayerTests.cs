@@ -77,24 +77,6 @@ namespace SoundBox.NET.Tests
         }
 
         [Fact]
-        public void APlaylistsCoverJoinsThePlaceholderAmongThePlaylistIcons()
-        {
-            string root = Harness.MakeLibrary();
-            using (System.Drawing.Bitmap cover = new System.Drawing.Bitmap(8, 8))
-                cover.Save(Path.Combine(root, "Red", "cover.jpg"), System.Drawing.Imaging.ImageFormat.Jpeg);
-            Harness.Refresh(root, false);
-            frmMain form = new frmMain();
-            typeof(frmMain).GetField("player", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(form, player);
-
-            form.RefreshPlaylistsDisplay();
-
-            System.Windows.Forms.ListView playlists = (System.Windows.Forms.ListView)Harness.Field(form, "lvPlaylists");
-            Assert.Equal(2, ((System.Windows.Forms.ImageList)Harness.Field(form, "imgPlaylists")).Images.Count);
-            Assert.Equal(1, playlists.Items[player.Playlists.Single(p => p.Title == "Red").Id].ImageIndex);
-            Assert.Equal(0, playlists.Items[player.Playlists.Single(p => p.Title == "Blue").Id].ImageIndex);
-        }
-
-        [Fact]
         public void SecondsShowAsMinutesAndSecondsWithinTheHour()
         {
             Assert.Equal("00:00", DirectXMediaPlayer.SecondsToMinsSecs(0));

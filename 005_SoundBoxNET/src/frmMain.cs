@@ -406,7 +406,12 @@ namespace SoundBox.NET
                 mb.Show();
             }
 
-
+            // A refresh with no new or changed playlist reports no progress, so auto start is
+            // also checked here.
+            if (SoundsNET.Default.AutoStart == true && player.GetCurrentState() == DirectXMediaPlayer.PlayerState.Stopped)
+            {
+                player.PlayNextSong();
+            }
         }
 
         //A new Song is now playing.
