@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using BluetoothDevice;
+using SoundBox.NET.Plugins;
 using Xunit;
 
 namespace SoundBox.NET.Tests
@@ -126,6 +127,21 @@ namespace SoundBox.NET.Tests
             player.Play(player.Songs.Single(s => s.Title == "Leaf"));
             Assert.Equal("AT*EAID=1,2,\"Leaf\",20", phone.Next("AT*EAID"));
             player.Stop();
+        }
+
+        [Fact]
+        public void TheReconnectIntervalInMinutesKeepsItsFraction()
+        {
+            IPlugin plugin = (IPlugin)Activator.CreateInstance(Harness.Plugin("Bluetooth Plugin").GetType());
+            plugin.Settings["COM Port"] = "/nonexistent";
+            plugin.Settings["Notify On Song Change"] = "False";
+            plugin.Settings["Reconnect Interval"] = "2.5";
+
+            plugin.Initialize();
+
+            object device = Harness.Field(plugin, "_device");
+            Assert.Equal(150, device.GetType().GetProperty("ReconnectInterval").GetValue(device));
+            ((IDisposable)plugin).Dispose();
         }
 
         /// <summary>

@@ -89,9 +89,8 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 
             this._device.TransmitDelay = 250;
             // The setting is in minutes and is converted to seconds. For example "1.0" gives 60
-            // and "2.5" gives 150. The cast applies before the multiplication, so the fraction is
-            // truncated.
-            this._device.ReconnectInterval = (int) decimal.Parse(this._settings[BluetoothPlugin.SETTINGS.RECONNECT_INTERVAL])*60;
+            // and "2.5" gives 150.
+            this._device.ReconnectInterval = (int) (decimal.Parse(this._settings[BluetoothPlugin.SETTINGS.RECONNECT_INTERVAL])*60);
 
             this._device.DeviceRootMenuSelected += new DeviceRootMenuSelectedHandler(_device_DeviceRootMenuSelected);
 
