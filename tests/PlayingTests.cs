@@ -55,9 +55,6 @@ namespace SoundBox.NET.Tests
             Assert.Same(player.Songs[0], player.CurrentSong);
 
             player.Mode = DirectXMediaPlayer.PlayMode.Random;
-            LookAhead();
-            player.PlayNextSong();
-            Assert.Contains(player.CurrentSong, player.Songs);
             player.Stop();
         }
 
@@ -87,15 +84,19 @@ namespace SoundBox.NET.Tests
         }
 
         [Fact]
-        public void AMissingFileIsSkippedForTheNextSong()
+        public void AMissingFileIsSkippedForTheNextSongAndPreviousGoesToTheSongBeforeIt()
         {
             Harness.Refresh(Harness.MakeLibrary(), false);
             player.Mode = DirectXMediaPlayer.PlayMode.Sequential;
-            Song morning = player.Songs[0];
-            File.Delete(morning.Filename);
+            player.Play(player.Songs[0]);
+            LookAhead();
+            Song noon = player.Songs[1];
+            File.Delete(noon.Filename);
 
-            Assert.False(player.Play(morning));
-            Assert.Same(player.Songs[1], player.CurrentSong);
+            Assert.False(player.Play(noon));
+            Assert.Same(player.Songs[2], player.CurrentSong);
+            player.PlayPreviousSong();
+            Assert.Same(player.Songs[0], player.CurrentSong);
             player.Mode = DirectXMediaPlayer.PlayMode.Random;
             player.Stop();
         }

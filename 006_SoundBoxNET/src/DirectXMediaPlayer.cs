@@ -337,16 +337,18 @@ namespace SoundBox.NET
             catch (Exception)
             {
                 //Possibly the file is corrupt. It happens, so for now we just try the next track
-                // after this one, looked up anew.
+                // after this one, looked up anew; the song before it stays the previous one.
+                Song before = _currentSong;
                 _currentSong = song;
-                _nextSong = null;
+                this.FindNextSong();
+                _currentSong = before;
                 this.PlayNextSong();
                 return false;
             }
 
 
-            // Only tracks that opened get here; after a skip, the previous song is the track that
-            // failed to open.
+            // Only tracks that opened get here, so PlayPreviousSong never goes back to a track
+            // that failed to open.
             _previousSong = _currentSong;
 
             _currentSong = song;
