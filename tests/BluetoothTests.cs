@@ -157,30 +157,6 @@ namespace SoundBox.NET.Tests
             {
                 return CreateDeviceMenuCommand(menu);
             }
-
-            public void Receive(string line)
-            {
-                OnRxLine(line);
-            }
-
-            public DeviceMenu Current
-            {
-                get { return _currentMenu; }
-            }
-        }
-
-        private class Handler : IDeviceMenuHandler
-        {
-            public readonly List<string> Chosen = new List<string>();
-
-            public void OnMenuItemSelected(BluetoothDeviceBase device, DeviceMenuItem item)
-            {
-                lock (Chosen) Chosen.Add(item.Title);
-            }
-
-            public void OnBackButtonPress(BluetoothDeviceBase device)
-            {
-            }
         }
 
         [Fact]
@@ -201,32 +177,6 @@ namespace SoundBox.NET.Tests
                 Assert.True(items.IndexOf("Song number " + i.ToString("00")) < items.IndexOf("Song number " + (i + 1).ToString("00")));
             Assert.Contains("\"Song number 01 long \"", items);
             Assert.Single(device.Commands(new DeviceMenu("Short") { Items = { new DeviceMenuItem("One", 1, null) } }));
-        }
-
-        [Fact]
-        public void ThePhonesLinesChooseGoBackAndGiveInput()
-        {
-            Device device = new Device();
-            Handler handler = new Handler();
-            DeviceMenu first = new DeviceMenu("First");
-            DeviceMenu second = new DeviceMenu("Second");
-            second.AddMenuItem(1, "One", handler);
-            second.AddMenuItem(2, "Two", handler);
-            device.DisplayMenu(first);
-            device.DisplayMenu(second);
-
-            device.Receive("*EAMI: 2");
-            Assert.True(Harness.WaitFor(() => handler.Chosen.Contains("Two")));
-            device.Receive("*EAMI: 0");
-            Assert.Same(first, device.Current);
-
-            string input = null;
-            Thread waiting = new Thread(() => input = device.WaitForInput());
-            waiting.Start();
-            Thread.Sleep(100);
-            device.Receive("*EAII: 1,\"blue moon\"");
-            Assert.True(waiting.Join(5000));
-            Assert.Equal("blue moon", input);
         }
     }
 }

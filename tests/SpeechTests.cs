@@ -107,9 +107,15 @@ namespace SoundBox.NET.Tests
 
             ((Button)Harness.Field(dialog, "cmdTest")).PerformClick();
             Assert.True(said.Expect("Hello, I am English_(America). This is a test."));
+            Harness.Refresh(Harness.MakeLibrary(), false);
             ((Button)Harness.Field(dialog, "cmdOK")).PerformClick();
 
             Assert.Equal("English_(America)", speech.Settings["Voice Name"]);
+            said.Clear();
+            player.Play(player.Songs.Single(s => s.Title == "Leaf"));
+            Assert.True(said.Expect("Leaf"));
+            Assert.False(said.Expect("Leaf", 1000), "the song was announced twice");
+            player.Stop();
             Assert.Equal("3", speech.Settings["Voice Speed"]);
             Say("next");
             Assert.False(Recognized("next", 1000));
