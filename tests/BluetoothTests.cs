@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using BluetoothDevice;
 using SoundBox.NET.Plugins;
@@ -33,9 +35,11 @@ namespace SoundBox.NET.Tests
         public void TheRootMenuAndItsChoicesReachThePlayer()
         {
             Harness.Refresh(Harness.MakeLibrary(), false);
+            typeof(DirectXMediaPlayer).GetField("_currentSong", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(player, null);
             int started = Harness.Started.Count;
 
             Assert.Equal(RootMenu, phone.Answer("*EAAI"));
+            Assert.Equal("AT*EAID=1,2,\"Nothing is playing\",20", phone.Answer("*EAMI: 1", "AT*EAID"));
             Assert.StartsWith("AT*EASM=\"RadioBox\",1,2,7,", phone.Answer("*EAMI: 2"));
             Assert.Equal(started + 1, Harness.Started.Count);
             Song song = player.CurrentSong;
@@ -64,6 +68,24 @@ namespace SoundBox.NET.Tests
             phone.Answer("*EAMI: 1");
             Assert.Equal("Blue", player.CurrentPlaylist.Title);
             Assert.Equal("Morning", player.CurrentSong.Title);
+
+            // The 101st song of a library is found and played like any other.
+            while (player.Songs.Count < 100)
+            {
+                Song filler = new Song { Filename = "filler.mp3", Title = "Filler" };
+                player.AddSongToLibrary(ref filler);
+            }
+            Harness.Mp3(Path.Combine(Harness.Work, "Purple", "01 Dusk.mp3"), "Dusk", "Purples", 1);
+            Playlist purple = new Playlist { Title = "Purple", Directory = Path.Combine(Harness.Work, "Purple") };
+            purple.Songs.Add(player.AddSongToLibrary(Path.Combine(purple.Directory, "01 Dusk.mp3")));
+            player.AddPlaylistToLibrary(ref purple, false);
+            phone.Answer("*EAAI");
+            phone.Answer("*EAMI: 5", "AT*EAID");
+            Thread.Sleep(500);
+            Assert.Equal("AT*EASM=\"Results\",3,1,1,\"Purple\",1", phone.Answer("*EAII: 1,\"PURPLE\""));
+            phone.Answer("*EAMI: 1");
+            phone.Answer("*EAMI: 2");
+            Assert.Equal("Dusk", player.CurrentSong.Title);
             player.Stop();
         }
 
@@ -144,6 +166,40 @@ namespace SoundBox.NET.Tests
             ((IDisposable)plugin).Dispose();
         }
 
+        [Fact]
+        public void AReplacedOrDisposedDeviceStopsReconnectingAndLetsTheProgramExit()
+        {
+            IPlugin plugin = (IPlugin)Activator.CreateInstance(Harness.Plugin("Bluetooth Plugin").GetType());
+            plugin.Settings["COM Port"] = "/nonexistent";
+            plugin.Initialize();
+            Func<Thread> reconnect = () => { object device = Harness.Field(plugin, "_device");
+                return (Thread)device.GetType().BaseType.GetField("_reconnectThread", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(device); };
+            Thread first = reconnect();
+            Assert.True(first.IsBackground);
+
+            plugin.Initialize();
+            Assert.True(first.Join(5000));
+            Thread second = reconnect();
+            ((IDisposable)plugin).Dispose();
+            Assert.True(second.Join(5000));
+        }
+
+        [Fact]
+        public void APhoneThatStopsAnsweringIsNoLongerAvailable()
+        {
+            Device device = new Device();
+            device.ReconnectInterval = 0;
+            MethodInfo check = typeof(BluetoothDeviceBase).GetMethod("ReconnectDevice", BindingFlags.NonPublic | BindingFlags.Instance);
+            device.Answers = true;
+            check.Invoke(device, null);
+            Assert.True(device.DeviceAvailable);
+
+            device.Answers = false;
+            check.Invoke(device, null);
+            Assert.False(device.DeviceAvailable);
+            device.Finalize();
+        }
+
         /// <summary>
         /// A device on no port: what it would send is read back from the commands it builds.
         /// </summary>
@@ -153,9 +209,16 @@ namespace SoundBox.NET.Tests
             {
             }
 
+            public bool Answers;
+
             public List<string> Commands(DeviceMenu menu)
             {
                 return CreateDeviceMenuCommand(menu);
+            }
+
+            public override bool CheckDeviceAvailable()
+            {
+                return Answers;
             }
         }
 
@@ -177,6 +240,14 @@ namespace SoundBox.NET.Tests
                 Assert.True(items.IndexOf("Song number " + i.ToString("00")) < items.IndexOf("Song number " + (i + 1).ToString("00")));
             Assert.Contains("\"Song number 01 long \"", items);
             Assert.Single(device.Commands(new DeviceMenu("Short") { Items = { new DeviceMenuItem("One", 1, null) } }));
+
+            // All but the first item fit in the top command: the first goes in a command before it.
+            DeviceMenu eight = new DeviceMenu("Menu");
+            for (int i = 1; i <= 8; i++)
+                eight.AddMenuItem(i, "Menu item " + i + " of eight", null);
+            commands = device.Commands(eight);
+            Assert.Equal("AT*EASM=\"bb\",3,1,1,\"Menu item 1 of eight\",0", commands[0]);
+            Assert.Equal(2, commands.Count);
         }
     }
 }

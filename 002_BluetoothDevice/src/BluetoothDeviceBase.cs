@@ -94,7 +94,9 @@ namespace BluetoothDevice
 			_comPort = comPortName;
 			_menuStack = new Stack<DeviceMenu>();
 
+			// A background thread, so the program can still exit when Finalize is never called.
 			_reconnectThread = new Thread(ReconnectDevice);
+			_reconnectThread.IsBackground = true;
 			_reconnectThread.Start();
 		}
 
@@ -130,6 +132,8 @@ namespace BluetoothDevice
 			{
 				if (CheckDeviceAvailable() == false)
 				{
+					// The device no longer answers, so it stays unavailable unless it is found again.
+					_deviceAvailable = false;
 					bool result = false;
 					try
 					{

@@ -9,7 +9,8 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 	{
 		public const int Browse = 0;
 		public const int Search = 1;
-		public const int PlaylistResultEntryBase = 300;
+		// Below SongResultEntryBase, so no song's entry (the base plus its id) can take it.
+		public const int PlaylistResultEntryBase = 100;
         public const int SongResultEntryBase = 200;
 	}
 
@@ -69,11 +70,12 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 
 		private bool SetupBluetoothDevice()
 		{
-			// The existing device is closed and disposed before it is replaced, so the port is
-			// released before it is reopened.
+			// The existing device is closed, its reconnect thread stopped, and it is disposed before
+			// it is replaced, so the port is released before it is reopened.
 			if(this._device != null)
 			{
                 // restart device
+				this._device.Finalize();
 				this._device.Close();
 				this._device.Dispose();
 			}
@@ -134,7 +136,8 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 			if(this.SetupBluetoothDevice())
 			{
 				// The song-change subscription happens only after the device was set up, because
-				// the handler uses the device.
+				// the handler uses the device; a second call leaves it subscribed once.
+				this._player.SongStarted -= new SongStartedHandler(_player_SongPlaybackStarted);
 				this._player.SongStarted += new SongStartedHandler(_player_SongPlaybackStarted);
 				return true;
 			}
@@ -194,6 +197,7 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 		{
 			if(this._device != null)
 			{
+				this._player.SongStarted -= new SongStartedHandler(_player_SongPlaybackStarted);
 				this._device.Finalize();
 				this._device = null;
 			}

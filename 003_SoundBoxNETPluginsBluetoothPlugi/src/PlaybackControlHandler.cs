@@ -24,8 +24,14 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 				{
 					DirectXMediaPlayer player = DirectXMediaPlayer.GetInstance();
 
-					// The message reads as the song text followed by "(position/length)". It
-					// assumes a current song is set.
+					// Before any song has been played there is nothing to show but a message.
+					if (player.CurrentSong == null)
+					{
+						device.DisplayMessageBox("Nothing is playing");
+						break;
+					}
+
+					// The message reads as the song text followed by "(position/length)".
 					string nowPlaying = player.CurrentSong.DisplayText + " (";
 
 					nowPlaying += DirectXMediaPlayer.SecondsToMinsSecs(player.CurrentTrackPosition) + "/";

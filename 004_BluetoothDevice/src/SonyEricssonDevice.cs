@@ -133,11 +133,11 @@ namespace BluetoothDevice
 
 			// Top menu
 			int itemsInCommand = 0;
-			int firstCommandItemIndex = 0;
+			int firstCommandItemIndex = -1;
 			int i;
 			// Walks items from last to first so the top command keeps the tail of the list; it
 			// stops at the first item that would push the command past MAX_COMMAND_SIZE, counting
-			// 5 extra characters for quotes, comma and trailing flag.
+			// 5 extra characters for quotes, comma and trailing flag. -1 means every item fits.
 			for (i = totalNumItems-1; i > -1; i--)
 			{
 				if (sbMenu.Length + newCmd.Length + menu.Items[i].Title.Length + 5 > MAX_COMMAND_SIZE)
@@ -154,7 +154,7 @@ namespace BluetoothDevice
 			newCmd += itemsInCommand.ToString() + ",";
 			lstCommands.Add(newCmd + sbMenu.ToString() + "1");
 
-			if (firstCommandItemIndex == 0)
+			if (firstCommandItemIndex == -1)
 				return lstCommands;
 
 			itemsInCommand = 0;
@@ -163,7 +163,7 @@ namespace BluetoothDevice
 			// dropped.
 			for (i = firstCommandItemIndex; i > -1; i--)
 			{
-				if (sbMenu.Length + menu.Items[i].Title.Length + 5 > MAX_COMMAND_SIZE)
+				if (sbMenu.Length + "AT*EASM=\"bb\",3,1,".Length + menu.Items[i].Title.Length + 5 > MAX_COMMAND_SIZE)
 				{
 					string command = "AT*EASM=\"bb\",3,1,"
 						+ itemsInCommand.ToString() + "," + sbMenu.ToString() + "0";
@@ -178,7 +178,7 @@ namespace BluetoothDevice
 				itemsInCommand++;
 			}
 
-			if (sbMenu.Length > 8)
+			if (itemsInCommand > 0)
 			{
 				string command = "AT*EASM=\"bb\",3,1,"
 					+ itemsInCommand.ToString() + "," + sbMenu.ToString() + "0";
