@@ -79,6 +79,7 @@ namespace SoundBox.NET.Tests
             ((ComboBox)Harness.Field(dialog, "cboAction")).SelectedItem = "Random Play";
             ((Button)Harness.Field(dialog, "cmdOK")).PerformClick();
 
+            File.Delete(Harness.SettingsFile); // as at a first start: the exit writes the file anew
             manager.Dispose();
             manager = new PluginManager();
             manager.LoadPlugins(folder);

@@ -54,7 +54,7 @@ namespace SoundBox.NET.Tests
             Harness.Refresh(Path.Combine(root, "Green"), false); // no playlists, as at a first start
             File.Delete(Path.Combine(Application.StartupPath, "Library.xml"));
             settings["LibraryRootFolder"] = root;
-            settings["AutoStart"] = false;
+            settings["AutoStart"] = true; // a song starts during the refresh, before the window has rows
 
             frmMain form = Start();
             try
@@ -62,6 +62,7 @@ namespace SoundBox.NET.Tests
                 string info;
                 Assert.True(Harness.Refreshes.TryTake(out info, 20000));
                 Assert.Contains("New: Red\r\n", info);
+                Assert.True(Harness.WaitFor(() => player.GetCurrentState() == DirectXMediaPlayer.PlayerState.Running));
                 Assert.True(Harness.WaitFor(() => Harness.MessageBoxes.Contains(info)), "no summary box");
                 Assert.Equal("3 playlists, 6 songs", ((ToolStripStatusLabel)Harness.Field(form, "statusToolStripLabel")).Text);
                 Assert.Equal(player.Songs.Select(s => s.DisplayText), ((ListView)Harness.Field(form, "lvMusic")).Items.Cast<ListViewItem>().Select(i => i.Text));
@@ -74,7 +75,6 @@ namespace SoundBox.NET.Tests
                 form.Invoke(new MethodInvoker(() => { while (rotator.SelectedChoice != "Ordered") click.Invoke(rotator, new object[] { null, null }); }));
                 Assert.Equal(DirectXMediaPlayer.PlayMode.Sequential, player.Mode);
 
-                settings["AutoStart"] = true;
                 player.Stop();
                 form.Invoke(new MethodInvoker(((ToolStripMenuItem)Harness.Field(form, "refreshToolStripMenuItem")).PerformClick));
                 Assert.True(Harness.Refreshes.TryTake(out info, 20000));

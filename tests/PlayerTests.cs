@@ -19,6 +19,7 @@ namespace SoundBox.NET.Tests
             Assert.Contains("New: Blue\r\n", info);
             Playlist blue = player.Playlists.Single(p => p.Title == "Blue");
             Assert.Equal(new[] { "Morning", "Noon", "Night" }, blue.Songs.Select(s => s.Title));
+            Assert.Equal(new[] { 2, 1, 2 }, blue.Songs.Select(s => s.Length));
             Assert.Equal("The Blues - Noon", blue.Songs[1].DisplayText);
             Assert.Equal("The Blues", blue.Songs[1].Artist);
         }

@@ -110,6 +110,7 @@ namespace SoundBox.NET.Tests
             Harness.Mp3(Path.Combine(Harness.Work, "share", "b.mp3"), "Further", "Away", 2);
             string share = @"\" + Harness.Work.Replace('/', '\\') + @"\share\";
             player.CacheFolder = Path.Combine(Harness.Work, "cache");
+            player.CacheNetworkFiles = true;
             Song far = new Song { Filename = share + "a.mp3", Title = "Far" };
             Song further = new Song { Filename = share + "b.mp3", Title = "Further" };
             player.AddSongToLibrary(ref far);
@@ -128,6 +129,20 @@ namespace SoundBox.NET.Tests
             File.Delete(cached);
             Directory.Delete(Path.Combine(Harness.Work, "share"), true);
             Assert.Equal("", player.CacheNetworkFile(far.Filename));
+
+            // The share can no longer be reached: the look-ahead passes over its songs, and finds
+            // no next song when there is nothing else.
+            Directory.Delete(player.CacheFolder, true);
+            player.Play(player.Songs[5]);
+            Assert.True(((System.Threading.Thread)Harness.Field(player, "_cacheNextSongThread")).Join(10000));
+            player.PlayNextSong();
+            Assert.Same(player.Songs[0], player.CurrentSong);
+            Harness.Refresh(Directory.CreateDirectory(Path.Combine(Harness.Work, "empty")).FullName, false);
+            player.AddSongToLibrary(ref far);
+            player.AddSongToLibrary(ref further);
+            Assert.False(player.Play(far));
+            Assert.True(((System.Threading.Thread)Harness.Field(player, "_cacheNextSongThread")).Join(10000));
+            player.CacheNetworkFiles = false;
             player.Mode = DirectXMediaPlayer.PlayMode.Random;
             player.Stop();
         }

@@ -99,9 +99,15 @@ namespace SoundBox.NET
         {
             XmlDocument document = new XmlDocument();
             document.XmlResolver = null;
-            // Unlike LoadPlugins, this load is not guarded, so a missing or unreadable settings
-            // file throws here and no plugin is disposed or saved.
-            document.Load(Application.StartupPath + "\\PluginSettings.xml");
+            // A missing or unreadable settings file is written anew from an empty Plugins element.
+            try
+            {
+                document.Load(Application.StartupPath + "\\PluginSettings.xml");
+            }
+            catch
+            {
+                document.LoadXml("<Plugins />");
+            }
             XmlNode node;
             foreach (PluginData data in _pluginList)
             {

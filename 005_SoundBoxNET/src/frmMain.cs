@@ -520,6 +520,9 @@ namespace SoundBox.NET
 
             lvPlaylists.Items.Clear();
             lvPlaylists.BeginUpdate();
+            // The covers of the last build are dropped; the default image 0 stays.
+            while (imgPlaylists.Images.Count > 1)
+                imgPlaylists.Images.RemoveAt(1);
             List<Playlist> playlists = player.Playlists;
             foreach (Playlist playlist in playlists)
             {
@@ -533,8 +536,10 @@ namespace SoundBox.NET
                     try
                     {
                         //have to cache to local folder as cannot access image from network file
-                        Bitmap bmp = new System.Drawing.Bitmap(player.CacheNetworkFile(System.IO.Path.Combine(playlist.Directory, "cover.jpg")));
-                        imgPlaylists.Images.Add(bmp);
+                        // The file's bitmap is copied and released, so the cover file is not kept
+                        // open.
+                        using (Bitmap bmp = new System.Drawing.Bitmap(player.CacheNetworkFile(System.IO.Path.Combine(playlist.Directory, "cover.jpg"))))
+                            imgPlaylists.Images.Add(new Bitmap(bmp));
                         item.ImageIndex = imgPlaylists.Images.Count - 1;
                     }
                     catch (Exception)

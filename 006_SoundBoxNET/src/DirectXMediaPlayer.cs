@@ -384,9 +384,9 @@ namespace SoundBox.NET
         /// <returns>Filename of new file (empty if failure)</returns>
         public string CacheNetworkFile(string filePath)
         {
-            if (!filePath.StartsWith(@"\\"))
+            if (!filePath.StartsWith(@"\\") || !_cacheNetworkFiles)
             {
-                //This is not a network file, do not cache.
+                //This is not a network file, or caching is off: do not cache.
                 return filePath;
             }
 
@@ -554,6 +554,9 @@ namespace SoundBox.NET
             if (_songs.Count == 0)
                 return;
 
+            // Each song is tried at most once a pass, so a share that can't be reached ends the
+            // search with no next song.
+            int tries = 0;
             do 
             {
 
@@ -577,8 +580,9 @@ namespace SoundBox.NET
                 }
                 else if (_playMode == PlayMode.Sequential)
                 {
-                    // The song after the current one in library order, wrapping to the first.
-                    _nextSong = _songs[(_songs.IndexOf(_currentSong) + 1) % _songs.Count];
+                    // The song after the current one, or after the one that could not be copied, in
+                    // library order, wrapping to the first.
+                    _nextSong = _songs[(_songs.IndexOf(_nextSong ?? _currentSong) + 1) % _songs.Count];
                 }
                 else
                 {
@@ -587,7 +591,10 @@ namespace SoundBox.NET
                     Random rnd = new Random();
                     _nextSong = _songs[rnd.Next(0, _songs.Count)];
                 }
-            } while (CacheNetworkFile(_nextSong.Filename) == "");
+            } while (CacheNetworkFile(_nextSong.Filename) == "" && ++tries < _songs.Count);
+
+            if (tries == _songs.Count)
+                _nextSong = null;
 
         }
 
@@ -618,7 +625,6 @@ namespace SoundBox.NET
             // Only one step of history is kept. Going back twice returns to where you started.
             if (_previousSong != null)
             {
-                _currentSong = _previousSong;
                 Play(_previousSong);
             }
         }
@@ -747,7 +753,6 @@ namespace SoundBox.NET
 
                 playlist.Title = dir.Name;
                 playlist.Directory = dir.FullName;
-                playlist.LastModified = dir.LastWriteTime;
 
                 // Search for the MP3s in the playlist directory
                 FileInfo[] fileInfos;
@@ -762,6 +767,8 @@ namespace SoundBox.NET
                     libraryInfo.Append(dir.Name + " couldn't be accessed (" + ex.Message + ")");
                     continue;
                 }
+                // Set only once the folder was read, so a failed read is tried again next refresh.
+                playlist.LastModified = dir.LastWriteTime;
                 
                 // Sort the MP3s by filename
                 List<string> fileList = new List<string>();

@@ -106,15 +106,15 @@ namespace SoundBox.NET
                 // Integer division drops the fraction, e.g. "215999" ms becomes 215.
                 result = int.Parse(length) / 1000; // length in ms
             }
-            // One is subtracted in every case, so an empty length gives -1 and 215999 ms gives
-            // 214.
-            return result - 1; // return the length in seconds
+            // An empty length gives 0.
+            return result; // return the length in seconds
         }
 
         public int GetBitrate()
         {
-            // An empty or non-numeric value makes int.Parse throw.
-            return int.Parse(GetMetaData("Bitrate"));
+            // An empty value gives 0, as an empty length does; a non-numeric one makes int.Parse throw.
+            string bitrate = GetMetaData("Bitrate");
+            return bitrate == "" ? 0 : int.Parse(bitrate);
         }
 
         public string GetGenre()

@@ -51,10 +51,12 @@ namespace SoundBox.NET.Plugins
             // Each child node of that is a setting
             XmlNodeList nodes = settingsNode.ChildNodes;
 
-            // A child without "name" or "value" attributes, such as a text or comment node, makes
-            // Attributes return null and the access throws.
+            // A child without "name" or "value" attributes, such as a text or comment node, is
+            // passed over.
             foreach (XmlNode node in nodes)
             {
+                if (node.Attributes == null || node.Attributes["name"] == null || node.Attributes["value"] == null)
+                    continue;
                 this[node.Attributes["name"].Value] = node.Attributes["value"].Value;
             }
         }
