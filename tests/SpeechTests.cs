@@ -13,15 +13,24 @@ namespace SoundBox.NET.Tests
         private readonly IPlugin speech = Harness.Plugin("Speech Plugin");
         private readonly Lines said = Harness.Output;
 
+        private readonly System.Collections.Concurrent.ConcurrentQueue<string> heard = new System.Collections.Concurrent.ConcurrentQueue<string>();
+
+        /// <summary>
+        /// Speaks into the microphone; what the plug-in's engine recognizes is kept in heard.
+        /// </summary>
         private void Say(string phrase)
         {
             while (Harness.MessageBoxes.TryDequeue(out _)) { }
+            object engine = speech.GetType().GetMethod("GetSpeechEngine").Invoke(speech, null);
+            System.Reflection.EventInfo recognized = engine.GetType().GetEvent("SpeechPhraseRecognized");
+            Action<string> hear = heard.Enqueue;
+            recognized.AddEventHandler(engine, Delegate.CreateDelegate(recognized.EventHandlerType, hear.Target, hear.Method));
             Harness.Microphone.WriteLine(phrase);
         }
 
         private bool Recognized(string phrase, int milliseconds = 10000)
         {
-            return Harness.WaitFor(() => Harness.MessageBoxes.Contains("Phrase recognized! " + phrase), milliseconds);
+            return Harness.WaitFor(() => heard.Contains(phrase), milliseconds);
         }
 
         [Fact]
@@ -72,6 +81,7 @@ namespace SoundBox.NET.Tests
             Say("next");
             Assert.True(Recognized("next"));
             Assert.True(Harness.WaitFor(() => Harness.Started.Count > started));
+            Assert.Empty(Harness.MessageBoxes);
             Say("pause");
             Assert.True(Harness.WaitFor(() => player.GetCurrentState() == DirectXMediaPlayer.PlayerState.Paused));
             Say("pause");

@@ -213,8 +213,8 @@ namespace SoundBox.NET.Plugins.SpeechPlugin
 
         private void _speechEngine_SpeechPhraseRecognized(string phrase)
         {
-            // Debug messagebox - this is a bother when using it!
-            MessageBox.Show("Phrase recognized! " + phrase);
+            // Debug output only: a message box would hold up each command until it is closed.
+            System.Diagnostics.Debug.WriteLine("Phrase recognized! " + phrase);
 
             // Command for pause/play.
             if (phrase.ToLower() == "pause")
