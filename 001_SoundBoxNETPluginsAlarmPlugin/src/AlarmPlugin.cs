@@ -218,7 +218,9 @@ namespace SoundBox.NET.Plugins.AlarmPlugin
 
         public void Dispose()
         {
-            // Nothing to do at the moment
+            // The alarm can no longer go off once the plugin is disposed.
+            if (_alarmTimer != null)
+                _alarmTimer.Dispose();
         }
 
         #endregion
