@@ -108,22 +108,20 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 		{
 			DeviceMenu menu = new DeviceMenu("RadioBox", true);
 
-			PlaybackControlHandler p = new PlaybackControlHandler();
-			menu.AddMenuItem(0, "Now Playing", p);
-			menu.AddMenuItem(1, "Play Next", p);
-			menu.AddMenuItem(2, "Play Previous", p);
-            menu.AddMenuItem(3, "Pause", p);
+			PlaybackControlHandler playbackHandler = new PlaybackControlHandler();
+			menu.AddMenuItem(PlaybackControls.NowPlaying, "Now Playing", playbackHandler);
+			menu.AddMenuItem(PlaybackControls.PlayNext, "Play Next", playbackHandler);
+			menu.AddMenuItem(PlaybackControls.PlayPrev, "Play Previous", playbackHandler);
+            menu.AddMenuItem(PlaybackControls.Pause, "Pause", playbackHandler);
 
-			PlaylistBrowserHandler l = new PlaylistBrowserHandler();
-            // The id 1 is BrowserControls.Search, not playback control 1.
-            menu.AddMenuItem(1, "Search", l);
+			PlaylistBrowserHandler browserHandler = new PlaylistBrowserHandler();
+            menu.AddMenuItem(BrowserControls.Search, "Search", browserHandler);
 
-			BookmarksHandler b = new BookmarksHandler();
-            // The id 0 opens each handler's own top-level menu.
-            menu.AddMenuItem(0, "Bookmarks", b);
+			BookmarksHandler bookmarksHandler = new BookmarksHandler();
+            menu.AddMenuItem(BookmarkControls.BookmarkMenu, "Bookmarks", bookmarksHandler);
 
-			OptionsHandler o = new OptionsHandler();
-			menu.AddMenuItem(0, "Options", o);
+			OptionsHandler optionsHandler = new OptionsHandler();
+			menu.AddMenuItem(OptionsControls.OptionsMenu, "Options", optionsHandler);
 
 			this._device.DisplayMenu(menu);
 		}

@@ -142,7 +142,7 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 			// 0x8000 gives step 5.
 			CalcVol /= 0x1999; // over 10 parts
 
-			return (int) CalcVol;
+			return CalcVol;
 		}
 
 		private void SetVolume(int x)
@@ -151,7 +151,7 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 
 			// Writes the same level to both words, the left channel in the low word and the right
 			// channel in the high word. Step 5 gives 0x7FFD7FFD.
-			uint NewVolumeAllChannels = (uint) (((uint) (volume & 0x0000ffff) | ((uint) volume << 16)));
+			uint NewVolumeAllChannels = (uint) (volume & 0x0000ffff) | ((uint) volume << 16);
 
 			waveOutSetVolume(IntPtr.Zero, NewVolumeAllChannels);
 		}

@@ -5,10 +5,6 @@ using BluetoothDevice;
 
 namespace SoundBox.NET.Plugins.BluetoothPlugin
 {
-    /// <summary>
-    /// The cases are the numeric values of PlaybackControls and match the ids given in the root
-    /// menu.
-    /// </summary>
     class PlaybackControlHandler : IDeviceMenuHandler
     {
 
@@ -20,7 +16,7 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 		{
 			switch(item.Id)
 			{
-				case 0:
+				case PlaybackControls.NowPlaying:
 				{
 					DirectXMediaPlayer player = DirectXMediaPlayer.GetInstance();
 
@@ -41,22 +37,22 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 
 					break;
 				}
-				case 1:
+				case PlaybackControls.PlayNext:
 					DirectXMediaPlayer.GetInstance().PlayNextSong();
 					device.DisplayCurrentMenu();
 					break;
 
-				case 2:
+				case PlaybackControls.PlayPrev:
 					DirectXMediaPlayer.GetInstance().PlayPreviousSong();
 					device.DisplayCurrentMenu();
 					break;
 
-				case 3:
+				case PlaybackControls.Pause:
 					DirectXMediaPlayer.GetInstance().Pause();
 					device.DisplayCurrentMenu();
 					break;
 
-				case 4:
+				case PlaybackControls.Resume:
 					DirectXMediaPlayer.GetInstance().Resume();
 					device.DisplayCurrentMenu();
 					break;

@@ -32,7 +32,7 @@ namespace SoundBox.NET.Plugins.BluetoothPlugin
 					{
 						// Every playlist result shares the same id, so a selection is told apart
 						// only by its title, which is looked up again below.
-						menu.AddMenuItem((int)BrowserControls.PlaylistResultEntryBase, playlist.Title, this);
+						menu.AddMenuItem(BrowserControls.PlaylistResultEntryBase, playlist.Title, this);
 					}
 
 					device.DisplayMenu(menu);
