@@ -57,7 +57,7 @@ namespace SoundBox.NET.Plugins.SpeechPlugin
 
             // A saved voice name not among the installed voices leaves the combo box on its
             // default selection.
-            int index = cboVoices.FindString(_plugin.Settings["Voice Name"]);
+            int index = cboVoices.FindString(_plugin.Settings[SpeechPlugin.SETTINGS.VOICE_NAME]);
             if (index > -1)
             {
                 cboVoices.SelectedIndex = index;
@@ -66,7 +66,7 @@ namespace SoundBox.NET.Plugins.SpeechPlugin
             decimal speed;
             // A speed that does not parse, or falls outside the box's range of -10 to 10, is
             // ignored and the box keeps its default value.
-            if (decimal.TryParse(_plugin.Settings["Voice Speed"], out speed) &&
+            if (decimal.TryParse(_plugin.Settings[SpeechPlugin.SETTINGS.VOICE_SPEED], out speed) &&
                 speed >= nbrRate.Minimum && speed <= nbrRate.Maximum)
             {
                 nbrRate.Value = speed;
@@ -74,13 +74,13 @@ namespace SoundBox.NET.Plugins.SpeechPlugin
 
             // Boolean.Parse throws on anything but "True" or "False", so these settings must hold
             // text that bool.ToString() produced.
-            chkEnableVoiceCommands.Checked = Boolean.Parse(_plugin.Settings["Voice Commands Enabled"]);
+            chkEnableVoiceCommands.Checked = Boolean.Parse(_plugin.Settings[SpeechPlugin.SETTINGS.VOICE_COMMANDS_ENABLED]);
 
 
-            chkOnSongStart.Checked = Boolean.Parse(_plugin.Settings["On Song Start"]);
-            chkOnPlaylistStart.Checked = Boolean.Parse(_plugin.Settings["On Playlist Start"]);
-            chkOnLibraryRefresh.Checked = Boolean.Parse(_plugin.Settings["On Library Refresh"]);
-            chkOnPlaylistAdded.Checked = Boolean.Parse(_plugin.Settings["On Playlist Added-Removed"]);
+            chkOnSongStart.Checked = Boolean.Parse(_plugin.Settings[SpeechPlugin.SETTINGS.ON_SONG_START]);
+            chkOnPlaylistStart.Checked = Boolean.Parse(_plugin.Settings[SpeechPlugin.SETTINGS.ON_PLAYLIST_START]);
+            chkOnLibraryRefresh.Checked = Boolean.Parse(_plugin.Settings[SpeechPlugin.SETTINGS.ON_LIBRARY_REFRESH]);
+            chkOnPlaylistAdded.Checked = Boolean.Parse(_plugin.Settings[SpeechPlugin.SETTINGS.ON_PLAYLIST_ADDED_REMOVED]);
         }
 
         /// <summary>
@@ -396,15 +396,15 @@ namespace SoundBox.NET.Plugins.SpeechPlugin
 
         private void cmdOK_Click(object sender, EventArgs e)
         {
-            _plugin.Settings["Voice Name"] = cboVoices.SelectedItem.ToString();
+            _plugin.Settings[SpeechPlugin.SETTINGS.VOICE_NAME] = cboVoices.SelectedItem.ToString();
             // Stored as decimal text such as "-3"; the plugin reads it back with int.Parse, which
             // a fractional value would make fail.
-            _plugin.Settings["Voice Speed"] = nbrRate.Value.ToString();
-            _plugin.Settings["Voice Commands Enabled"] = chkEnableVoiceCommands.Checked.ToString();
-            _plugin.Settings["On Song Start"] = chkOnSongStart.Checked.ToString();
-            _plugin.Settings["On Playlist Start"] = chkOnPlaylistStart.Checked.ToString();
-            _plugin.Settings["On Library Refresh"] = chkOnLibraryRefresh.Checked.ToString();
-            _plugin.Settings["On Playlist Added-Removed"] = chkOnPlaylistAdded.Checked.ToString();
+            _plugin.Settings[SpeechPlugin.SETTINGS.VOICE_SPEED] = nbrRate.Value.ToString();
+            _plugin.Settings[SpeechPlugin.SETTINGS.VOICE_COMMANDS_ENABLED] = chkEnableVoiceCommands.Checked.ToString();
+            _plugin.Settings[SpeechPlugin.SETTINGS.ON_SONG_START] = chkOnSongStart.Checked.ToString();
+            _plugin.Settings[SpeechPlugin.SETTINGS.ON_PLAYLIST_START] = chkOnPlaylistStart.Checked.ToString();
+            _plugin.Settings[SpeechPlugin.SETTINGS.ON_LIBRARY_REFRESH] = chkOnLibraryRefresh.Checked.ToString();
+            _plugin.Settings[SpeechPlugin.SETTINGS.ON_PLAYLIST_ADDED_REMOVED] = chkOnPlaylistAdded.Checked.ToString();
 
             // Setup voice recognition, if it's on.
             _plugin.Initialize();

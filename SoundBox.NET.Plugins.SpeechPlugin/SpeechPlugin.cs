@@ -15,8 +15,7 @@ namespace SoundBox.NET.Plugins.SpeechPlugin
     public class SpeechPlugin : IPlugin, IDisposable
     {
         /// <summary>
-        /// Keys into PluginSettings; SettingsForm uses the same strings as literals, so the two
-        /// must be kept in sync.
+        /// Keys into PluginSettings, shared with SettingsForm.
         /// </summary>
         public struct SETTINGS
         {
@@ -147,11 +146,11 @@ namespace SoundBox.NET.Plugins.SpeechPlugin
             return true;
         }
 
-        private void _player_PlaylistRemoved(Playlist newPlaylist)
+        private void _player_PlaylistRemoved(Playlist removedPlaylist)
         {
             // Matched case-sensitively against "True", which is the text bool.ToString() writes.
             if (_settings[SETTINGS.ON_PLAYLIST_ADDED_REMOVED] == "True")
-                _speechEngine.Say(newPlaylist.Title + " removed.", false);
+                _speechEngine.Say(removedPlaylist.Title + " removed.", false);
         }
 
         private void _player_PlaylistAdded(Playlist newPlaylist)
@@ -196,9 +195,6 @@ namespace SoundBox.NET.Plugins.SpeechPlugin
         {
             if (_settings[SETTINGS.ON_LIBRARY_REFRESH] == "True")
             {
-                int nbAlbums = DirectXMediaPlayer.GetInstance().Playlists.Count;
-                int nbSongs = DirectXMediaPlayer.GetInstance().Songs.Count;
-
                 _speechEngine.Say("Library refresh completed. " + DirectXMediaPlayer.GetInstance().GetStatusString(), false);
             }
         }

@@ -212,10 +212,10 @@ namespace Speech
                                               ISpeechRecoResult result)
         {
             // Retrieve the data from the recognized phrase.
-            string core = result.PhraseInfo.GetText(0, result.PhraseInfo.Elements.Count, false);
+            string phrase = result.PhraseInfo.GetText(0, result.PhraseInfo.Elements.Count, false);
 
             // Raising the event throws a NullReferenceException if nobody has subscribed.
-            SpeechPhraseRecognized(core);
+            SpeechPhraseRecognized(phrase);
         }
 
         #endregion
