@@ -33,7 +33,7 @@ namespace SoundBox.NET.Plugins.AlarmPlugin
 
         #endregion
 
-        #region Implément IPlugin
+        #region Implement IPlugin
 
         /// <summary>
         /// A default implementation of the alarm plugin
@@ -202,11 +202,11 @@ namespace SoundBox.NET.Plugins.AlarmPlugin
                     else if (_settings[SETTINGS.ALARM_ACTION] == "Play Playlist")
                     {
                         // user wants to play a playlist
-                        string Title = this._settings[SETTINGS.ALARM_PLAYLIST];
+                        string title = this._settings[SETTINGS.ALARM_PLAYLIST];
                         // The playlist is looked up by its stored title at alarm time, so renaming
                         // the playlist after saving the setting changes what is found here.
-                        int Index = DirectXMediaPlayer.GetInstance().GetPlaylistIndexByTitle(Title);
-                        sbxControl.PlayPlaylist(sbxControl.Playlists[Index]);
+                        int index = DirectXMediaPlayer.GetInstance().GetPlaylistIndexByTitle(title);
+                        sbxControl.PlayPlaylist(sbxControl.Playlists[index]);
                     }
                 }
             }
