@@ -11,10 +11,7 @@ namespace SoundBox.NET
     public delegate void LibraryRefreshProgressHandler(string currentPlaylist);
 
     public delegate void PlaylistAddedHandler(Playlist newPlaylist);
-    /// <summary>
-    /// The argument is the playlist that was removed, despite the parameter's name.
-    /// </summary>
-    public delegate void PlaylistRemovedHandler(Playlist newPlaylist);
+    public delegate void PlaylistRemovedHandler(Playlist removedPlaylist);
     public delegate void PlaylistStartedHandler();
 
     public delegate void SongStartedHandler(Song song);

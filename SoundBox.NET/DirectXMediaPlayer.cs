@@ -138,15 +138,12 @@ namespace SoundBox.NET
             searchTerm = searchTerm.ToUpper();
             List<Playlist> filteredResults = new List<Playlist>(); 
 
-            int i = 0;
             foreach (Playlist p in _playlists)
             {
                 if (p.Title.ToUpper().Contains(searchTerm))
                 {
                     filteredResults.Add(p);
                 }
-
-                i++;
             }
 
             return filteredResults;
@@ -163,15 +160,12 @@ namespace SoundBox.NET
             searchTerm = searchTerm.ToUpper();
             List<Song> filteredResults = new List<Song>();
 
-            int i = 0;
             foreach (Song s in _songs)
             {
                 if (s.DisplayText.ToUpper().Contains(searchTerm))
                 {
                     filteredResults.Add(s);
                 }
-
-                i++;
             }
 
             return filteredResults;
@@ -660,8 +654,6 @@ namespace SoundBox.NET
 
         private void RefreshLibrary_Thread(object updateOnly)
         {
-            bool updateOnly1 = (bool)updateOnly;
-
             if (Directory.Exists(_libraryRootFolder) == false)
             {
                 LibraryRefreshCompleted("The library folder (" + _libraryRootFolder + ") does not exist.");
@@ -679,7 +671,7 @@ namespace SoundBox.NET
             LibraryRefreshBegin(dirInfoSub.Length);
 
             //Reset the library
-            if (updateOnly1 == false)
+            if ((bool)updateOnly == false)
             {
                 _songs = new List<Song>();
                 _playlists = new List<Playlist>();

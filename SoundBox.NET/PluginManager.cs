@@ -133,7 +133,7 @@ namespace SoundBox.NET
                     e.SetAttribute("value", settingEnum.Current.Value.value);
                     node.AppendChild(e);
                 }
-                ((IDisposable)data.Instance).Dispose();
+                data.Instance.Dispose();
             }
             document.Save(Application.StartupPath + "\\PluginSettings.xml");
         }

@@ -17,7 +17,7 @@ namespace SoundBox.NET
         private int _bitrate;
         private int _id;
 
-        // COnstructors
+        // Constructors
         public Song()
         {
         }

@@ -52,9 +52,7 @@ namespace SoundBox.NET
             if (metadata.Length < 150)
                 metadata += new String('\0', 150 - metadata.Length);
 
-            string result = getMP3Info(_filename, metadata);
-
-            return result;
+            return getMP3Info(_filename, metadata);
         }
 
 

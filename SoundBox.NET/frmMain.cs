@@ -87,9 +87,9 @@ namespace SoundBox.NET
             _plugins.LoadPlugins(System.IO.Path.Combine(Application.StartupPath, "Plugins"));
 
             //Setup configuration settings
-            player.LibraryRootFolder = SoundBox.NET.SoundsNET.Default.LibraryRootFolder;
-            player.CacheNetworkFiles = SoundBox.NET.SoundsNET.Default.CacheNetworkFiles;
-            player.CacheFolder = SoundBox.NET.SoundsNET.Default.CacheFolder;
+            player.LibraryRootFolder = SoundsNET.Default.LibraryRootFolder;
+            player.CacheNetworkFiles = SoundsNET.Default.CacheNetworkFiles;
+            player.CacheFolder = SoundsNET.Default.CacheFolder;
             
             // An empty root folder means settings were never saved. Otherwise the saved
             // Library.xml is loaded first and then refreshed with true, the same argument the
@@ -107,7 +107,7 @@ namespace SoundBox.NET
                 settings.ShowDialog();
                 // The root folder is read back from settings after the dialog closes, because the
                 // dialog writes it there and not to the player.
-                player.LibraryRootFolder = SoundBox.NET.SoundsNET.Default.LibraryRootFolder;
+                player.LibraryRootFolder = SoundsNET.Default.LibraryRootFolder;
                 player.RefreshLibrary(false);
             }
 
@@ -173,8 +173,8 @@ namespace SoundBox.NET
         {
             if (e.KeyChar == (char)Keys.Return)
             {
-                frmSearch fS = new frmSearch(ref player, txtSearch.Text);
-                fS.ShowDialog();
+                frmSearch searchForm = new frmSearch(ref player, txtSearch.Text);
+                searchForm.ShowDialog();
 
             }
         }
@@ -482,7 +482,7 @@ namespace SoundBox.NET
 
 
         //A Playlist was Removed... 
-        private void player_PlaylistRemoved(Playlist newPlaylist)
+        private void player_PlaylistRemoved(Playlist removedPlaylist)
         {
             RefreshSongsDisplay();
             RefreshPlaylistsDisplay();
@@ -538,7 +538,7 @@ namespace SoundBox.NET
                         //have to cache to local folder as cannot access image from network file
                         // The file's bitmap is copied and released, so the cover file is not kept
                         // open.
-                        using (Bitmap bmp = new System.Drawing.Bitmap(player.CacheNetworkFile(System.IO.Path.Combine(playlist.Directory, "cover.jpg"))))
+                        using (Bitmap bmp = new Bitmap(player.CacheNetworkFile(System.IO.Path.Combine(playlist.Directory, "cover.jpg"))))
                             imgPlaylists.Images.Add(new Bitmap(bmp));
                         item.ImageIndex = imgPlaylists.Images.Count - 1;
                     }
@@ -592,14 +592,14 @@ namespace SoundBox.NET
         {
             frmSettings settings = new frmSettings(_plugins);
             settings.ShowDialog();
-            player.CacheNetworkFiles = SoundBox.NET.SoundsNET.Default.CacheNetworkFiles;
-            player.CacheFolder = SoundBox.NET.SoundsNET.Default.CacheFolder;
+            player.CacheNetworkFiles = SoundsNET.Default.CacheNetworkFiles;
+            player.CacheFolder = SoundsNET.Default.CacheFolder;
 
             // Cache settings are always applied again. A full refresh runs only when the root
             // folder has actually changed.
-            if (player.LibraryRootFolder != SoundBox.NET.SoundsNET.Default.LibraryRootFolder)
+            if (player.LibraryRootFolder != SoundsNET.Default.LibraryRootFolder)
             {
-                player.LibraryRootFolder = SoundBox.NET.SoundsNET.Default.LibraryRootFolder;
+                player.LibraryRootFolder = SoundsNET.Default.LibraryRootFolder;
                 player.RefreshLibrary(false);
             }
         }
