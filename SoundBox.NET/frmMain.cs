@@ -63,19 +63,19 @@ namespace SoundBox.NET
 
             playModeRotator.ChoiceChanged += new ChoiceChangedHandler(playModeRotator_ChoiceChanged);
 
-            List<string> playModeChoices = new List<string>();
-            playModeChoices.Add("Random");
-            playModeChoices.Add("Album");
-            playModeChoices.Add("Ordered");
+            List<string> choices = new List<string>();
+            choices.Add("Random");
+            choices.Add("Album");
+            choices.Add("Ordered");
 
-            playModeRotator.SetChoices(playModeChoices);
+            playModeRotator.SetChoices(choices);
 
             //show playlists rotator
             showPlaylistsRotator.ChoiceChanged += new ChoiceChangedHandler(showPlaylistsRotator_ChoiceChanged);
-            playModeChoices = new List<string>();
-            playModeChoices.Add("Show");
-            playModeChoices.Add("Hide");
-            showPlaylistsRotator.SetChoices(playModeChoices);
+            choices = new List<string>();
+            choices.Add("Show");
+            choices.Add("Hide");
+            showPlaylistsRotator.SetChoices(choices);
 
             // The form is shown before plugins load and the library refresh starts, so the window
             // and its progress bar are visible while that work runs.
@@ -503,8 +503,7 @@ namespace SoundBox.NET
             // because row indices are used as song indices elsewhere.
             lvMusic.Items.Clear();
             lvMusic.BeginUpdate();
-            List<Song> songs = player.Songs;
-            foreach (Song song in songs)
+            foreach (Song song in player.Songs)
             {
                 ListViewItem item = new ListViewItem(new string[] { song.DisplayText,
                         DirectXMediaPlayer.SecondsToMinsSecs(song.Length) });
@@ -523,8 +522,7 @@ namespace SoundBox.NET
             // The covers of the last build are dropped; the default image 0 stays.
             while (imgPlaylists.Images.Count > 1)
                 imgPlaylists.Images.RemoveAt(1);
-            List<Playlist> playlists = player.Playlists;
-            foreach (Playlist playlist in playlists)
+            foreach (Playlist playlist in player.Playlists)
             {
 
                 ListViewItem item = new ListViewItem(new string[] { playlist.Title });
