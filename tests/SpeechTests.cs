@@ -24,7 +24,10 @@ namespace SoundBox.NET.Tests
             object engine = speech.GetType().GetMethod("GetSpeechEngine").Invoke(speech, null);
             System.Reflection.EventInfo recognized = engine.GetType().GetEvent("SpeechPhraseRecognized");
             Action<string> hear = heard.Enqueue;
-            recognized.AddEventHandler(engine, Delegate.CreateDelegate(recognized.EventHandlerType, hear.Target, hear.Method));
+            Delegate handler = Delegate.CreateDelegate(recognized.EventHandlerType, hear.Target, hear.Method);
+            // Taken off first, so that saying several phrases to one engine subscribes it once.
+            recognized.RemoveEventHandler(engine, handler);
+            recognized.AddEventHandler(engine, handler);
             Harness.Microphone.WriteLine(phrase);
         }
 
